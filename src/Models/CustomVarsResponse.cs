@@ -30,3 +30,15 @@ public class UserInfo
     [JsonProperty("email")]
     public string Email { get; set; }
 }
+
+/// <summary>
+/// One custom variable of a user.
+/// </summary>
+public class CustomVar
+{
+    [JsonProperty("name")]
+    public string Name { get; set; }
+
+    [JsonProperty("value")]
+    public string Value { get; set; }
+}
