@@ -100,7 +100,8 @@ public class AvailabilityTests
     {
         Assert.True(SailPlayAvailabilityClassifier.TryClassifyFailure((RestResponse)null, out var missing));
         Assert.Equal(SailPlayFailureReason.Configuration, missing);
-        Assert.False(SailPlayAvailabilityClassifier.TryClassifyFailure((RestResponse<CustomVarsResponse>)null, out _));
+        Assert.True(SailPlayAvailabilityClassifier.TryClassifyFailure((RestResponse<CustomVarsResponse>)null, out var typedMissing));
+        Assert.Equal(SailPlayFailureReason.Configuration, typedMissing);
         var timedOut = new RestResponse { ResponseStatus = ResponseStatus.TimedOut };
         Assert.True(SailPlayAvailabilityClassifier.TryClassifyFailure(timedOut, out var reason));
         Assert.Equal(SailPlayFailureReason.Timeout, reason);

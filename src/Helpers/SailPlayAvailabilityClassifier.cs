@@ -84,7 +84,8 @@ public static class SailPlayAvailabilityClassifier
 
         if (response == null)
         {
-            return false;
+            reason = SailPlayFailureReason.Configuration;
+            return true;
         }
 
         if (response.ResponseStatus == ResponseStatus.TimedOut)
