@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using Clients.SailPlay.Enums;
@@ -97,7 +98,7 @@ public static class SailPlayAvailabilityClassifier
         return TryClassifyException(response.ErrorException, out reason);
     }
 
-    public static bool TryClassifyException(System.Exception exception, out SailPlayFailureReason reason)
+    public static bool TryClassifyException(Exception exception, out SailPlayFailureReason reason)
     {
         reason = default;
 
@@ -107,7 +108,7 @@ public static class SailPlayAvailabilityClassifier
         }
 
         // Cancellations count as timeouts here, whatever cancelled them.
-        if (exception is System.TimeoutException
+        if (exception is TimeoutException
             or TaskCanceledException
             or OperationCanceledException)
         {
@@ -116,20 +117,20 @@ public static class SailPlayAvailabilityClassifier
         }
 
         // WebException statuses not listed fall through to the socket and inner-exception checks.
-        if (exception is System.Net.WebException webException)
+        if (exception is WebException webException)
         {
             switch (webException.Status)
             {
-                case System.Net.WebExceptionStatus.Timeout:
+                case WebExceptionStatus.Timeout:
                     reason = SailPlayFailureReason.Timeout;
                     return true;
-                case System.Net.WebExceptionStatus.NameResolutionFailure:
+                case WebExceptionStatus.NameResolutionFailure:
                     reason = SailPlayFailureReason.Dns;
                     return true;
-                case System.Net.WebExceptionStatus.ConnectFailure:
-                case System.Net.WebExceptionStatus.ReceiveFailure:
-                case System.Net.WebExceptionStatus.SendFailure:
-                case System.Net.WebExceptionStatus.ConnectionClosed:
+                case WebExceptionStatus.ConnectFailure:
+                case WebExceptionStatus.ReceiveFailure:
+                case WebExceptionStatus.SendFailure:
+                case WebExceptionStatus.ConnectionClosed:
                     reason = SailPlayFailureReason.Connection;
                     return true;
             }
